@@ -1,0 +1,43 @@
+using System.ComponentModel;
+using System.Windows.Forms;
+using Syncfusion.Windows.Forms.Tools;
+
+
+namespace ATV31OperatePanel
+{
+    /// <summary>
+    /// A TreeViewAdv that owns a component container, disposed with the control.
+    /// </summary>
+    public class PSTreeViewAdvn : TreeViewAdv
+    {
+        private IContainer components;
+ 
+        public PSTreeViewAdvn()
+        {
+            InitializeComponent();
+        }
+        protected override void OnPaint(PaintEventArgs e)
+        {
+            base.OnPaint(e);
+        }
+        /// <summary>
+        /// The base is not called, so MouseUp handlers never run and TreeViewAdv's own mouse-up
+        /// handling is skipped.
+        /// </summary>
+        protected override void OnMouseUp(MouseEventArgs e)
+        {
+        }
+        protected override void Dispose(bool disposing)
+        {
+            if (disposing && components != null)
+            {
+                components.Dispose();
+            }
+            base.Dispose(disposing);
+        }
+        private void InitializeComponent()
+        {
+            components = new Container();
+        }
+    }
+}
