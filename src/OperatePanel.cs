@@ -365,7 +365,7 @@ namespace ATV31OperatePanel
             return hmiPresenter;
         }
 
-        public override void SetKernel(ArchitectureLayer.IKernel kernel)
+        public override void SetKernel(global::ArchitectureLayer.Architecture.IKernel kernel)
         {
             base.SetKernel(kernel);
           
