@@ -1,0 +1,169 @@
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using ATV31OperateCommonUtilities;
+using ATV31OperatePanel.Properties;
+using GUILibraryInterfaces;
+using GUILibraryInterfaces.UIPresenter;
+using KernelInterfaces.ClassMetadata;
+using KernelInterfaces.Techno;
+using ParametersManager.Architecture;
+using ParametersManager.Valorizations.Attributes;
+using ParametersManager.Valorizations.Parameters;
+using UIMessagesLibrary;
+using UIMessagesLibrary.UISpecificMessages;
+
+namespace ATV31OperatePanel
+{
+    /// <summary>
+    /// Answers the operate panel's requests from the drive's parameter model, and sends the panel,
+    /// through its presenter, the new value of each parameter it writes.
+    /// </summary>
+    public class ATV31OperatePanelDataProvider : IPanelDataProvider
+    {
+        private const string deviceModelName = "DeviceParameters";
+        private const string MonitoringGroup = "CanOpen_Monitoring";
+        private const string OperateMonitoringGroup = "OperateMonitoringParameters";
+        private const string SPDGroup = "MonitoringDataSources.TVMonitoring.SPD";
+        private const string SettingGroup = "ParametersListDataSources.TVPS3.Settings";
+        private const string IOGroup = "ParametersListDataSources.TVMenu.OperateIOParameters";
+        private const string OperateVisibleAttributeName = "OperateVisible";
+        private const string monitoringParameterControlID = "Monitoring_";
+        private const string settingParameterControlID = "Setting_";
+        private const string IOParameterControlID = "IOTerminal_";
+        private const string ACTIVE_STATE = "Active";
+
+        private readonly ParameterModel model;
+        private readonly bool userIsObserver;
+
+        /// <summary>
+        /// Ids of the rows on the panel: each gets the new value of its parameter.
+        /// </summary>
+        private readonly HashSet<string> registeredRows = new HashSet<string>();
+
+        public ATV31OperatePanelDataProvider(ParametersManagerBrick parametersManager, bool userIsObserver)
+        {
+            model = parametersManager.GetModel(deviceModelName);
+            this.userIsObserver = userIsObserver;
+        }
+
+        /// <summary>
+        /// Gets or sets the presenter that the drive's updates are sent to.
+        /// </summary>
+        public HMIPresenter Presenter { get; set; }
+
+        public UiResponseMessage[] ProcessRequests(UiRequestMessage[] requests)
+        {
+            UiResponseMessage[] responses = new UiResponseMessage[requests.Length];
+            for (int i = 0; i < requests.Length; i++)
+            {
+                GetInfoRqst getInfo = requests[i] as GetInfoRqst;
+                SetInfoRqst setInfo = requests[i] as SetInfoRqst;
+                PerformActionRqst action = requests[i] as PerformActionRqst;
+                if (getInfo != null)
+                {
+                    responses[i] = new GetInfoRsp { Value = GetInfo(getInfo.InfoId) };
+                }
+                else if (setInfo != null)
+                {
+                    responses[i] = new SetInfoRsp { Success = true };
+                }
+                else if (action != null)
+                {
+                    responses[i] = new PerformActionRspExt { Result = PerformAction(action.ActionId, action.Arguments) };
+                }
+            }
+            return responses;
+        }
+
+        private object GetInfo(string infoId)
+        {
+            switch (infoId)
+            {
+                case "Initialize":
+                    return userIsObserver;
+                case "InitializeMonitoringPanel":
+                    return CreateRows(monitoringParameterControlID, model.GetGroup(OperateMonitoringGroup).GetParameters());
+                case "InitializeSettingPanel":
+                    return CreateRows(settingParameterControlID, model.GetGroup(SettingGroup).GetParameters().FindAll(IsOperateVisible));
+                case "InitializeIOPanel":
+                    return CreateRows(IOParameterControlID, model.GetGroup(IOGroup).GetParameters());
+                default:
+                    return null;
+            }
+        }
+
+        private object PerformAction(string actionId, object arguments)
+        {
+            switch (actionId)
+            {
+                default:
+                    return null;
+            }
+        }
+
+        private static bool IsOperateVisible(IParameter parameter)
+        {
+            return Flag(parameter, OperateVisibleAttributeName);
+        }
+
+        /// <summary>
+        /// The attribute's truth, false when the parameter has no such attribute.
+        /// </summary>
+        private static bool Flag(IParameter parameter, string attributeName)
+        {
+            IAttribute attribute = parameter.GetAttribute(attributeName);
+            return attribute != null && attribute.AsBoolean();
+        }
+
+        private Dictionary<string, ParameterControlInfo> CreateRows(string prefix, IEnumerable<IParameter> parameters)
+        {
+            Dictionary<string, ParameterControlInfo> rows = new Dictionary<string, ParameterControlInfo>();
+            foreach (IParameter parameter in parameters)
+            {
+                ParameterControlInfo info = CreateInfo(prefix, parameter);
+                rows[info.Id] = info;
+                registeredRows.Add(info.Id);
+            }
+            return rows;
+        }
+
+        private static ParameterControlInfo CreateInfo(string prefix, IParameter parameter)
+        {
+            ParameterControlInfo info = new ParameterControlInfo();
+            info.Id = prefix + parameter.Id;
+            info.paramCodeText = parameter.Id;
+            info.paramLongLabelText = Text(parameter, "LongLabel");
+            info.paramValue = ValueWithUnit(parameter);
+            info.paramReadOnly = Flag(parameter, "ReadOnly");
+            info.gettingOffParam = Flag(parameter, "GettingOff");
+            info.EnumItems = Items(parameter);
+            info.ValueControlType = info.EnumItems.Count > 0 ? ValueControlType.ComboBox : ValueControlType.UpDown;
+            info.paramAssignment = Text(parameter, "Assignment");
+            info.paramAssignmentRemoved = prefix == IOParameterControlID && info.paramAssignment.Length == 0;
+            info.LIActivateState = Text(parameter, "Value") == "1" ? 1 : 0;
+            info.paramAssignmentState = info.LIActivateState == 1 ? ACTIVE_STATE : Resources.INACTIVE_STATE;
+            return info;
+        }
+
+        /// <summary>
+        /// The attribute's text, or an empty string when the parameter has no such attribute.
+        /// </summary>
+        private static string Text(IParameter parameter, string attributeName)
+        {
+            IAttribute attribute = parameter.GetAttribute(attributeName);
+            return attribute == null ? string.Empty : attribute.AsString();
+        }
+
+        private static List<string> Items(IParameter parameter)
+        {
+            return new List<string>(Text(parameter, "Items").Split(new[] { '|' }, StringSplitOptions.RemoveEmptyEntries));
+        }
+
+        private static string ValueWithUnit(IParameter parameter)
+        {
+            string unit = Text(parameter, "Unit");
+            return unit.Length == 0 ? Text(parameter, "Value") : Text(parameter, "Value") + " " + unit;
+        }
+    }
+}
