@@ -97,9 +97,46 @@ namespace ATV31OperatePanel
         {
             switch (actionId)
             {
+                case "MonitoringAddButtonClick":
+                    List<IParameter> monitored = Find((List<string>)arguments, MonitoringGroup, SPDGroup);
+                    monitored.ForEach(model.GetGroup(OperateMonitoringGroup).Add);
+                    return CreateRows(monitoringParameterControlID, monitored);
+                case "SettingAddButtonClick":
+                    List<IParameter> settings = Find((List<string>)arguments, SettingGroup);
+                    settings.ForEach(parameter => parameter.GetAttribute(OperateVisibleAttributeName).ChangeFrom(this, true));
+                    return CreateRows(settingParameterControlID, settings);
+                case "UnRegisterMonitoringParametersEvents":
+                    Find(new List<string> { (string)arguments }, OperateMonitoringGroup).ForEach(model.GetGroup(OperateMonitoringGroup).Remove);
+                    registeredRows.Remove(monitoringParameterControlID + arguments);
+                    return null;
+                case "UnRegisterSettingParametersEvents":
+                    Find(new List<string> { (string)arguments }, SettingGroup).ForEach(parameter => parameter.GetAttribute(OperateVisibleAttributeName).ChangeFrom(this, false));
+                    registeredRows.Remove(settingParameterControlID + arguments);
+                    return null;
                 default:
                     return null;
             }
+        }
+
+        /// <summary>
+        /// The parameters of those Ids found in the first of the groups that holds each.
+        /// </summary>
+        private List<IParameter> Find(List<string> ids, params string[] groups)
+        {
+            List<IParameter> found = new List<IParameter>();
+            foreach (string id in ids)
+            {
+                foreach (string group in groups)
+                {
+                    IParameter parameter = model.GetGroup(group).GetParameter(id);
+                    if (parameter != null)
+                    {
+                        found.Add(parameter);
+                        break;
+                    }
+                }
+            }
+            return found;
         }
 
         private static bool IsOperateVisible(IParameter parameter)

@@ -174,13 +174,13 @@ namespace ATV31OperatePanel
             }
             // Must run before UpdateSelectedNodesColor, which reads the ID lists built here.
             UpdateExistingParameterList();
+            UpdateSelectedNodesColor();
             if (psTreeView.Nodes.Count > 0)
             {
                 // Selecting the first node raises AfterSelect. That enables Add only when the node
                 // is not gray.
                 psTreeView.SelectedNode = psTreeView.Nodes[0];
             }
-            UpdateSelectedNodesColor();
             // Multi-select lets several parameters be added at once. The inactive background keeps
             // the selection highlighted after the tree loses focus.
             psTreeView.SelectionMode = TreeSelectionMode.MultiSelectAll;

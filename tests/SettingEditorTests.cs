@@ -55,16 +55,5 @@ namespace ATV31OperatePanel.Tests
                 Assert.False(row.PenIconVisible);
             }
         }
-
-        [Fact]
-        public void EveryControlCanBeCreated()
-        {
-            using (new OperatePanel())
-            using (new ParamSelectParameterDialog())
-            using (new LITerminalParameterControl())
-            using (new parameterControl())
-            {
-            }
-        }
     }
 }

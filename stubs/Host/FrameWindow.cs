@@ -26,6 +26,7 @@ namespace Host
             Parameters = ParametersManagerBrick.Load(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Drive.xml"));
             Kernel = new Kernel(DriveSubDevice);
             FunctionsManagerBrick functionManager = new FunctionsManagerBrick(Kernel);
+            functionManager.RegisterDialog(OperatePanel._ParamSelectDialogId, () => new ParamSelectParameterDialog());
             DeviceBrick systemDevice = new DeviceBrick();
             systemDevice.SubDevices.Add(DriveSubDevice, Parameters);
             Kernel.ElementsProvider.Register(FunctionManagerPath, functionManager);
