@@ -105,6 +105,28 @@ namespace ATV31OperatePanel
                     List<IParameter> settings = Find((List<string>)arguments, SettingGroup);
                     settings.ForEach(parameter => parameter.GetAttribute(OperateVisibleAttributeName).ChangeFrom(this, true));
                     return CreateRows(settingParameterControlID, settings);
+                case "settingParamControl_Validated":
+                    object[] entry = (object[])arguments;
+                    IParameter edited = model.GetGroup(SettingGroup).GetParameter((string)entry[0]);
+                    string accepted = Accept(edited, (string)entry[1]);
+                    if (accepted != null)
+                    {
+                        edited.GetAttribute("Value").ChangeFrom(this, accepted);
+                    }
+                    SendValue(edited);
+                    return WithUnit(edited, Text(edited, "Value"));
+                case "numUpDown_OnIncrement":
+                    return Step((object[])arguments, 1);
+                case "numUpDown_OnDecrement":
+                    return Step((object[])arguments, -1);
+                case "GetSafetyMessage":
+                    IParameter entered = model.GetGroup(SettingGroup).GetParameter((string)arguments);
+                    string message = Text(entered, "SafetyMessage");
+                    if (message.Length == 0)
+                    {
+                        return null;
+                    }
+                    return new object[] { entered.Id, "Close", "OK", new object[] { message, Text(entered, "SafetyTitle"), Text(entered, "SafetyType") } };
                 case "UnRegisterMonitoringParametersEvents":
                     Find(new List<string> { (string)arguments }, OperateMonitoringGroup).ForEach(model.GetGroup(OperateMonitoringGroup).Remove);
                     registeredRows.Remove(monitoringParameterControlID + arguments);
@@ -115,6 +137,76 @@ namespace ATV31OperatePanel
                     return null;
                 default:
                     return null;
+            }
+        }
+
+        /// <summary>
+        /// The value text the parameter takes for an entry: one of its items, or a number within its
+        /// range, its unit left out; null for any other entry.
+        /// </summary>
+        private static string Accept(IParameter parameter, string text)
+        {
+            List<string> items = Items(parameter);
+            if (items.Count > 0)
+            {
+                return items.Contains(text) ? text : null;
+            }
+            double value;
+            if (!double.TryParse(SpinEditControl.GetValueWithoutUnit(text), NumberStyles.Float, CultureInfo.InvariantCulture, out value)
+                || value < Number(parameter, "Min") || value > Number(parameter, "Max"))
+            {
+                return null;
+            }
+            return Format(parameter, value);
+        }
+
+        /// <summary>
+        /// The entry { code, text } moved one step up or down, kept within the parameter's range; an
+        /// entry that is not a number moves from the parameter's value.
+        /// </summary>
+        private string Step(object[] entry, int direction)
+        {
+            IParameter parameter = model.GetGroup(SettingGroup).GetParameter((string)entry[0]);
+            double value;
+            if (!double.TryParse(SpinEditControl.GetValueWithoutUnit((string)entry[1]), NumberStyles.Float, CultureInfo.InvariantCulture, out value))
+            {
+                value = Number(parameter, "Value");
+            }
+            value = Math.Max(Number(parameter, "Min"), Math.Min(Number(parameter, "Max"), value + direction * Number(parameter, "Step")));
+            return WithUnit(parameter, Format(parameter, value));
+        }
+
+        private static double Number(IParameter parameter, string attributeName)
+        {
+            return double.Parse(Text(parameter, attributeName), CultureInfo.InvariantCulture);
+        }
+
+        /// <summary>
+        /// The value with as many decimals as the parameter's step has.
+        /// </summary>
+        private static string Format(IParameter parameter, double value)
+        {
+            string step = Text(parameter, "Step");
+            int decimals = step.Contains(".") ? step.Length - step.IndexOf('.') - 1 : 0;
+            return value.ToString("F" + decimals, CultureInfo.InvariantCulture);
+        }
+
+        /// <summary>
+        /// Sends the parameter's value to each row on the panel that shows it.
+        /// </summary>
+        private void SendValue(IParameter parameter)
+        {
+            List<UiEventMessage> events = new List<UiEventMessage>();
+            foreach (string prefix in new[] { monitoringParameterControlID, settingParameterControlID })
+            {
+                if (registeredRows.Contains(prefix + parameter.Id))
+                {
+                    events.Add(new EventInfo { InfoId = prefix + parameter.Id, Value = CreateInfo(prefix, parameter) });
+                }
+            }
+            if (Presenter != null && events.Count > 0)
+            {
+                Presenter.SetMessagesFromExternal(events.ToArray());
             }
         }
 
@@ -171,7 +263,7 @@ namespace ATV31OperatePanel
             info.Id = prefix + parameter.Id;
             info.paramCodeText = parameter.Id;
             info.paramLongLabelText = Text(parameter, "LongLabel");
-            info.paramValue = ValueWithUnit(parameter);
+            info.paramValue = WithUnit(parameter, Text(parameter, "Value"));
             info.paramReadOnly = Flag(parameter, "ReadOnly");
             info.gettingOffParam = Flag(parameter, "GettingOff");
             info.EnumItems = Items(parameter);
@@ -197,10 +289,10 @@ namespace ATV31OperatePanel
             return new List<string>(Text(parameter, "Items").Split(new[] { '|' }, StringSplitOptions.RemoveEmptyEntries));
         }
 
-        private static string ValueWithUnit(IParameter parameter)
+        private static string WithUnit(IParameter parameter, string value)
         {
             string unit = Text(parameter, "Unit");
-            return unit.Length == 0 ? Text(parameter, "Value") : Text(parameter, "Value") + " " + unit;
+            return unit.Length == 0 ? value : value + " " + unit;
         }
     }
 }

@@ -1254,8 +1254,9 @@ namespace ATV31OperatePanel
             ComboBox psComboBox = sender as ComboBox;
             if (psComboBox != null)
             {
-                // DropDownList while focused, so only listed enum values can be picked.
-                psComboBox.DropDownStyle = ComboBoxStyle.DropDownList;
+                // DropDownList while focused, so only listed enum values can be picked. Deferred
+                // until the click that focused the box is handled: the change replaces its text box.
+                BeginInvoke(new UpdateComboBoxDropDownStyleDelegate((comboBox, style) => comboBox.DropDownStyle = style), psComboBox, ComboBoxStyle.DropDownList);
             }
         }
         #region events

@@ -21,7 +21,6 @@ namespace ATV31OperatePanel.Tests
                 ComboBox combo = Ui.Find<ComboBox>(window, "SettingParam_tCt");
                 Assert.Equal("Transition", combo.SelectedItem);
                 Assert.Equal(new[] { "Level", "Transition", "Priority FW" }, combo.Items.Cast<string>());
-                Assert.False(Ui.Find<SpinEditControl>(window, "SettingParam_ItH").Enabled);
                 Assert.Null(Ui.Find<Control>(window, "Setting_dEC"));
 
                 LITerminalParameterControl input = Ui.Find<LITerminalParameterControl>(window, "IOTerminal_LI1");
@@ -41,7 +40,7 @@ namespace ATV31OperatePanel.Tests
                 Assert.False(Ui.Find<Button>(window, "btnSettingsParamAdd").Enabled);
                 Control[] rows = Ui.Find<FlowLayoutPanel>(window, "monitoringFLPanel").Controls.Cast<Control>()
                     .Concat(Ui.Find<FlowLayoutPanel>(window, "settingsFLPanel").Controls.Cast<Control>()).ToArray();
-                Assert.Equal(6, rows.Length);
+                Assert.Equal(7, rows.Length);
                 Assert.All(rows, row => Assert.False(row.Controls["btnRemoveCtl"].Enabled));
                 Assert.False(Ui.Find<SpinEditControl>(window, "SettingParam_LFr").Enabled);
                 Assert.False(Ui.Find<ComboBox>(window, "SettingParam_tCt").Enabled);

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Diagnostics;
 using System.Drawing;
 using System.Linq;
@@ -29,11 +30,13 @@ namespace ATV31OperatePanel.Tests
         }
 
         /// <summary>
-        /// Runs open, which shows a modal dialog of type T, and acts on the dialog once it shows;
-        /// the act closes it. A failure in the act closes the dialog and is thrown here.
+        /// Runs open, which may show a modal dialog of type T, and acts on the dialog once it shows;
+        /// the act closes it. A failure in the act closes the dialog and is thrown here. Returns
+        /// whether the dialog showed.
         /// </summary>
-        public static void InDialog<T>(Action open, Action<T> act) where T : Form
+        public static bool InDialog<T>(Action open, Action<T> act) where T : Form
         {
+            bool shown = false;
             Exception failure = null;
             System.Windows.Forms.Timer timer = new System.Windows.Forms.Timer { Interval = 50 };
             timer.Tick += (sender, e) =>
@@ -44,6 +47,7 @@ namespace ATV31OperatePanel.Tests
                     return;
                 }
                 timer.Dispose();
+                shown = true;
                 try
                 {
                     Settle();
@@ -57,10 +61,12 @@ namespace ATV31OperatePanel.Tests
             };
             timer.Start();
             open();
+            timer.Dispose();
             if (failure != null)
             {
                 throw new Exception("In the dialog", failure);
             }
+            return shown;
         }
 
         /// <summary>
@@ -68,6 +74,11 @@ namespace ATV31OperatePanel.Tests
         /// as "click 1", letting the panel take it in before the next.
         /// </summary>
         public static void Pointer(Control control, Point at, params string[] steps)
+        {
+            Pointer(control, at, (IEnumerable<string>)steps);
+        }
+
+        public static void Pointer(Control control, Point at, IEnumerable<string> steps)
         {
             Point screen = control.PointToScreen(at);
             foreach (string step in new[] { "mousemove --sync " + screen.X + " " + screen.Y }.Concat(steps))

@@ -9,6 +9,7 @@ using ArchitectureLayer.Architecture;
 using ATV31OperatePanel;
 using DD.FM.Architecture;
 using DD.SysDev;
+using GUILibraryInterfaces.UI;
 using ParametersManager.Architecture;
 
 namespace Host
@@ -27,6 +28,7 @@ namespace Host
             Kernel = new Kernel(DriveSubDevice);
             FunctionsManagerBrick functionManager = new FunctionsManagerBrick(Kernel);
             functionManager.RegisterDialog(OperatePanel._ParamSelectDialogId, () => new ParamSelectParameterDialog());
+            functionManager.RegisterDialog("SafetyWarningDialogId", () => new SafetyWarningDialog());
             DeviceBrick systemDevice = new DeviceBrick();
             systemDevice.SubDevices.Add(DriveSubDevice, Parameters);
             Kernel.ElementsProvider.Register(FunctionManagerPath, functionManager);
