@@ -62,6 +62,20 @@ namespace ATV31OperatePanel.Tests
         }
 
         [Fact]
+        public void RemovedMonitoringRowGetsNoMoreUpdates()
+        {
+            using (FrameWindow window = Ui.Open())
+            {
+                ((Button)Ui.Find<Control>(window, "Monitoring_LFr").Controls["btnRemoveCtl"]).PerformClick();
+                Edit(window, "LFr", "key ctrl+a", "type 30", "key Return");
+
+                Assert.Equal("30.0", Value(window, "LFr"));
+                Assert.Null(Ui.Find<Control>(window, "Monitoring_LFr"));
+                Assert.Equal(5, Ui.Find<FlowLayoutPanel>(window, "ioFLPanel").Controls.Count);
+            }
+        }
+
+        [Fact]
         public void OutOfRangeOrNotANumberShowsTheKeptValue()
         {
             using (FrameWindow window = Ui.Open())
