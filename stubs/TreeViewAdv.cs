@@ -39,13 +39,7 @@ namespace Syncfusion.Windows.Forms.Tools
     {
         public StyleNamePair(string name, TreeNodeAdvStyleInfo style)
         {
-            Name = name;
-            Style = style;
         }
-
-        public string Name { get; private set; }
-
-        public TreeNodeAdvStyleInfo Style { get; private set; }
     }
 
     public class TreeNodeAdv

@@ -11,10 +11,7 @@ namespace UIMessagesLibrary
     {
         public UiRequestMessage(string panelId)
         {
-            PanelId = panelId;
         }
-
-        public string PanelId { get; private set; }
     }
 
     /// <summary>
