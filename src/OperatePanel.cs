@@ -804,7 +804,8 @@ namespace ATV31OperatePanel
 
         /// <summary>
         /// True disables every child of each getting-off row, plus the add button. False re-enables
-        /// every child of each row that is not read-only, plus the add button.
+        /// every child of each row that is not read-only, plus the add button, unless the user is an
+        /// observer.
         /// </summary>
         public void ApplyGettingOff( object isGettingOf)
         {
@@ -831,7 +832,7 @@ namespace ATV31OperatePanel
                 }
                 btnSettingsParamAdd.Enabled = false;
             }
-            else
+            else if (!userIsObserver)
             {
                 foreach (Control control in settingsFLPanel.Controls)
                 {
@@ -953,6 +954,7 @@ namespace ATV31OperatePanel
         private void RemoveIOParameterFromPanel(LITerminalParameterControl IOParamCntrl)
         {
             ioFLPanel.Controls.Remove(IOParamCntrl);
+            IOParamCntrl.Dispose();
         }
 
         void numUpDown_Validated(object sender, EventArgs e)
@@ -974,6 +976,7 @@ namespace ATV31OperatePanel
                     SpinEditExt spinEditor = spinControl.Controls[0] as SpinEditExt;
                     spinEditor.Visible = false;
                     settingParameterCntrl.PenIconVisible = false;
+                    safetyCheckDone = false;
                     
                  }
             }

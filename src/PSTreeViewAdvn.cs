@@ -20,12 +20,9 @@ namespace ATV31OperatePanel
         {
             base.OnPaint(e);
         }
-        /// <summary>
-        /// The base is not called, so MouseUp handlers never run and TreeViewAdv's own mouse-up
-        /// handling is skipped.
-        /// </summary>
         protected override void OnMouseUp(MouseEventArgs e)
         {
+            base.OnMouseUp(e);
         }
         protected override void Dispose(bool disposing)
         {

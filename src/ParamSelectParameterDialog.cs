@@ -150,6 +150,7 @@ namespace ATV31OperatePanel
                 }
             }
 
+            psTreeView.Nodes.Clear();
             foreach (IParameter parameterHosted in supportedParamList)
             {
                 var node = new TreeNodeAdv();

@@ -88,12 +88,13 @@ namespace ATV31OperatePanel
 
         /// <summary>
         /// Assumes the host is a FlowLayoutPanel; the control removes itself from that panel's
-        /// Controls.
+        /// Controls and is disposed.
         /// </summary>
         private void btnRemoveCtl_Click(object sender, EventArgs e)
         {
             var flow = Parent as FlowLayoutPanel;
             flow.Controls.Remove(this);
+            Dispose();
         }
     }
 }

@@ -101,12 +101,13 @@ namespace ATV31OperatePanel
         }
         private void btnRemoveCtl_Click(object sender, EventArgs e)
         {
-            // Removes the row only when it is hosted in a FlowLayoutPanel; otherwise the click
-            // does nothing.
+            // Removes and disposes the row only when it is hosted in a FlowLayoutPanel; otherwise
+            // the click does nothing.
             var flow = Parent as FlowLayoutPanel;
             if (flow != null)
             {
                 flow.Controls.Remove(this);
+                Dispose();
             }
         }
         /// <summary>

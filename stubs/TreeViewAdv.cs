@@ -96,6 +96,12 @@ namespace Syncfusion.Windows.Forms.Tools
             base.InsertItem(index, item);
             owner.NodesChanged();
         }
+
+        protected override void ClearItems()
+        {
+            base.ClearItems();
+            owner.NodesChanged();
+        }
     }
 
     public class TreeViewAdv : ScrollableControl, ISupportInitialize
@@ -189,6 +195,11 @@ namespace Syncfusion.Windows.Forms.Tools
 
         internal void NodesChanged()
         {
+            selectedNodes.RemoveAll(node => !Nodes.Contains(node));
+            if (anchorNode != null && !Nodes.Contains(anchorNode))
+            {
+                anchorNode = null;
+            }
             AutoScrollMinSize = new Size(0, Nodes.Count * RowHeight);
             Invalidate();
         }

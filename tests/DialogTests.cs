@@ -47,11 +47,15 @@ namespace ATV31OperatePanel.Tests
             {
                 Choose(window, "btnMonitoringParamAdd", dialog =>
                 {
+                    dialog.SetUserData("CanOpen_Monitoring");
                     Assert.Equal(new[] { "rFr: Output frequency", "LFr: Frequency reference", "LCr: Motor current", "ULn: Mains voltage", "tHr: Motor thermal state", "MonitoredParameter: Motor speed" }, Tree(dialog).Nodes.Select(node => node.Text));
                     Assert.Equal(Color.Gray, Node(dialog, "rFr").TextColor);
                     Assert.False(Ui.Find<Button>(dialog, "btnAddOrSelect").Enabled);
 
+                    bool released = false;
+                    Tree(dialog).MouseUp += (sender, e) => released = true;
                     Ui.Pointer(Tree(dialog), RowOf(dialog, "LCr"), "click 1");
+                    Assert.True(released);
                     Assert.True(Ui.Find<Button>(dialog, "btnAddOrSelect").Enabled);
                     Ui.Pointer(Tree(dialog), RowOf(dialog, "MonitoredParameter"), "keydown ctrl", "click 1", "keyup ctrl");
                     Assert.Equal(2, Tree(dialog).SelectedNodes.Count);

@@ -3,6 +3,7 @@ using System.Linq;
 using System.Windows.Forms;
 using GUILibraryInterfaces.UI;
 using Host;
+using ParametersManager.Valorizations.Parameters;
 using Xunit;
 
 namespace ATV31OperatePanel.Tests
@@ -177,6 +178,10 @@ namespace ATV31OperatePanel.Tests
                 Leave(window);
 
                 Assert.Equal("5.0", Value(window, "ACC"));
+                Parameter frequency = (Parameter)window.Parameters.GetModel("DeviceParameters").GetGroup("ParametersListDataSources.TVPS3.Settings").GetParameter("LFr");
+                frequency.SetAttribute("SafetyMessage", "A change of reference takes effect at once.");
+                frequency.SetAttribute("SafetyType", "Warning");
+                Assert.True(Ui.InDialog<SafetyWarningDialog>(() => Edit(window, "LFr"), dialog => Ui.Find<Button>(dialog, "btnOk").PerformClick()));
             }
         }
 

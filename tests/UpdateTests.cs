@@ -114,6 +114,12 @@ namespace ATV31OperatePanel.Tests
                 Assert.True(Ui.Find<ComboBox>(window, "SettingParam_bFr").Enabled);
                 Assert.False(Ui.Find<SpinEditControl>(window, "SettingParam_ItH").Enabled);
             }
+            using (FrameWindow window = Ui.Open(true))
+            {
+                Send(window, "GETTING_OFF", false);
+                Assert.False(Ui.Find<Button>(window, "btnSettingsParamAdd").Enabled);
+                Assert.False(Ui.Find<SpinEditControl>(window, "SettingParam_LFr").Enabled);
+            }
         }
 
         [Fact]
