@@ -196,10 +196,6 @@ namespace Syncfusion.Windows.Forms.Tools
         internal void NodesChanged()
         {
             selectedNodes.RemoveAll(node => !Nodes.Contains(node));
-            if (anchorNode != null && !Nodes.Contains(anchorNode))
-            {
-                anchorNode = null;
-            }
             AutoScrollMinSize = new Size(0, Nodes.Count * RowHeight);
             Invalidate();
         }
