@@ -42,10 +42,8 @@ namespace ATV31OperatePanel
         {
 
             PerformActionRqst request = new PerformActionRqst(panelId);
-            {
-                request.ActionId = actionId;
-                request.Arguments = arguments;
-            };
+            request.ActionId = actionId;
+            request.Arguments = arguments;
 
             UiResponseMessage[] responseMessages = SendRequestsSync(new PerformActionRqst[] { request });
 
@@ -64,10 +62,7 @@ namespace ATV31OperatePanel
         public object SendGetInfoRequest(string infoId)
         {
             GetInfoRqst request = new GetInfoRqst(panelId);
-            {
-                request.InfoId = infoId;
-
-            };
+            request.InfoId = infoId;
 
             UiResponseMessage[] responseMessages = SendRequestsSync(new GetInfoRqst[] { request });
 
@@ -85,10 +80,8 @@ namespace ATV31OperatePanel
         public object SendSetInfoRequest(string infoId, object arguments)
         {
             SetInfoRqst request = new SetInfoRqst(panelId);
-            {
-                request.InfoId = infoId;
-                request.Value = arguments;
-            };
+            request.InfoId = infoId;
+            request.Value = arguments;
 
             UiResponseMessage[] responseMessages = SendRequestsSync(new UiRequestMessage[] { request });
 
@@ -106,11 +99,8 @@ namespace ATV31OperatePanel
         public void SendPerformActionRequestAsync(string actionId, object arguments)
         {
             PerformActionRqst request = new PerformActionRqst(panelId);
-            {
-                request.ActionId = actionId;
-                request.Arguments = arguments;
-
-            };
+            request.ActionId = actionId;
+            request.Arguments = arguments;
             // This does not wait for the request. NotifyAsyncRequestFinish does nothing, so the
             // response is never passed back to the caller.
             SendRequestAsync(new PerformActionRqst[] { request });
