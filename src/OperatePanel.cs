@@ -654,18 +654,16 @@ namespace ATV31OperatePanel
                         object safetyObj = hmiPresenter.SendPerformActionRequest("GetSafetyMessage", paramCode);
                         if (safetyObj != null)
                         {
-                          object[] safetyArrObj = safetyObj as object[];
-                          object[] safetyArr = safetyArrObj as object[];
+                          object[] safetyArr = safetyObj as object[];
                           // The presenter reply must be a 4-element array. Index 1 is the cancel
                           // button text, index 2 the button type, and index 3 a nested 3-element
                           // context array. Any other shape skips the prompt and allows the edit.
-                          if (safetyArrObj != null && safetyCheckDone == false && safetyArr.Length == 4)
+                          if (safetyArr != null && safetyCheckDone == false && safetyArr.Length == 4)
                           {
                               string cancel_button = safetyArr[1].ToString();
                               string btn_type = safetyArr[2].ToString();
-                              object[] Contexdata = safetyArr[3] as object[];
-                              object[] contextArr = Contexdata as object[];
-                              if (Contexdata != null && contextArr.Length == 3)
+                              object[] contextArr = safetyArr[3] as object[];
+                              if (contextArr != null && contextArr.Length == 3)
                               {
                                   string message = contextArr[0].ToString();
                                   string title = contextArr[1].ToString();
@@ -894,12 +892,12 @@ namespace ATV31OperatePanel
                     {
                         tempComboBox.Items.Add(enumItem);
                     }
-                    (updateSettingsParamCntrl.Controls[valueControlKey] as ComboBox).SelectedItem = paramInfo.paramValue;
+                    tempComboBox.SelectedItem = paramInfo.paramValue;
                     // Observers keep their disabled controls. Otherwise enabled state follows
                     // read-only only; the getting-off state is not reapplied here.
                     if (!userIsObserver)
                     {
-                        (updateSettingsParamCntrl.Controls[valueControlKey] as ComboBox).Enabled = !paramInfo.paramReadOnly;
+                        tempComboBox.Enabled = !paramInfo.paramReadOnly;
                     }
                 }
                 else if (updateSettingsParamCntrl.Controls[valueControlKey] is SpinEditControl)
@@ -972,7 +970,7 @@ namespace ATV31OperatePanel
                     // The presenter may adjust or reject the value. The control always shows its
                     // reply, and a null reply leaves the box empty.
                     object acceptedValue = hmiPresenter.SendPerformActionRequest("settingParamControl_Validated", paramArray);
-                    (sender as SpinEditControl).Value = acceptedValue != null ? acceptedValue.ToString() : string.Empty;
+                    spinControl.Value = acceptedValue != null ? acceptedValue.ToString() : string.Empty;
                     SpinEditExt spinEditor = spinControl.Controls[0] as SpinEditExt;
                     spinEditor.Visible = false;
                     settingParameterCntrl.PenIconVisible = false;
@@ -1052,15 +1050,13 @@ namespace ATV31OperatePanel
                         object safetyObj = hmiPresenter.SendPerformActionRequest("GetSafetyMessage", paramCode);
                         if (safetyObj != null)
                         {
-                            object[] safetyArrObj = safetyObj as object[];
-                            object[] safetyArr = safetyArrObj as object[];
-                            if (safetyArrObj != null && safetyCheckDone == false && safetyArr.Length == 4)
+                            object[] safetyArr = safetyObj as object[];
+                            if (safetyArr != null && safetyCheckDone == false && safetyArr.Length == 4)
                             {
                                 string cancel_button = safetyArr[1].ToString();
                                 string btn_type = safetyArr[2].ToString();
-                                object[] Contexdata = safetyArr[3] as object[];
-                                object[] contextArr = Contexdata as object[];
-                                if (Contexdata != null && contextArr.Length == 3)
+                                object[] contextArr = safetyArr[3] as object[];
+                                if (contextArr != null && contextArr.Length == 3)
                                 {
                                     string message = contextArr[0].ToString();
                                     string title = contextArr[1].ToString();
@@ -1128,7 +1124,7 @@ namespace ATV31OperatePanel
                     string participatingValue = spinContol.Value;
                     object[] paramArray = new object[] { codeText, participatingValue };
                     object acceptedValue = hmiPresenter.SendPerformActionRequest("numUpDown_OnDecrement", paramArray);
-                    (sender as SpinEditControl).Value = acceptedValue != null ? acceptedValue.ToString() : string.Empty;
+                    spinContol.Value = acceptedValue != null ? acceptedValue.ToString() : string.Empty;
                     // Same flip test as numUpDown_TextChanged, run after the presenter has
                     // replaced the value.
                     if (settingParameterCntrl.PenIconVisible == spinContol.ControlValidated)//defect fix DIDT00242706
@@ -1419,8 +1415,7 @@ namespace ATV31OperatePanel
     
         private void InitializeData()
         {
-          object masterPanelData = new object();
-            masterPanelData = hmiPresenter.SendGetInfoRequest("Initialize");
+            object masterPanelData = hmiPresenter.SendGetInfoRequest("Initialize");
             if (masterPanelData != null)
             {
                 // The "Initialize" reply is the observer flag. With no reply the user is treated
