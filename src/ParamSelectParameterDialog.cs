@@ -388,13 +388,13 @@ namespace ATV31OperatePanel
             Name = "ParamSelectParameterDialog";
             PSBackColor.AttributeName = "";
             PSBackColor.AttributeType = "";
-            PSBackColor.Operation = default(OperationValue);
+            PSBackColor.Operation = OperationValue.SetValue;
             PSVisible.AttributeName = "";
             PSVisible.AttributeType = "";
-            PSVisible.Operation = default(OperationValue);
+            PSVisible.Operation = OperationValue.SetValue;
             PSWidgetIdentifer.AttributeName = "";
             PSWidgetIdentifer.AttributeType = "";
-            PSWidgetIdentifer.Operation = default(OperationValue);
+            PSWidgetIdentifer.Operation = OperationValue.SetValue;
             ((ISupportInitialize)psTreeView).EndInit();
             ResumeLayout(false);
             PerformLayout();

@@ -31,7 +31,7 @@ namespace ATV31OperatePanel
             this.psTextBox.PropertyObjectType = null;
             this.psTextBox.PSText.AttributeName = "";
             this.psTextBox.PSText.AttributeType = "String";
-            this.psTextBox.PSText.Operation = ((GUILibraryInterfaces.Common.PropertyModel.OperationValue)(0));
+            this.psTextBox.PSText.Operation = GUILibraryInterfaces.Common.PropertyModel.OperationValue.SetValue;
             this.psTextBox.Size = new System.Drawing.Size(102, 20);
             this.psTextBox.TabIndex = 4;
             this.psTextBox.TextChanged += new System.EventHandler(this.psTextBox_TextChanged);
@@ -47,13 +47,13 @@ namespace ATV31OperatePanel
             this.spinEditExt.PropertyObjectType = null;
             this.spinEditExt.PSCurrentValue.AttributeName = "";
             this.spinEditExt.PSCurrentValue.AttributeType = "";
-            this.spinEditExt.PSCurrentValue.Operation = ((GUILibraryInterfaces.Common.PropertyModel.OperationValue)(0));
+            this.spinEditExt.PSCurrentValue.Operation = GUILibraryInterfaces.Common.PropertyModel.OperationValue.SetValue;
             this.spinEditExt.PSMaximum.AttributeName = "";
             this.spinEditExt.PSMaximum.AttributeType = "";
-            this.spinEditExt.PSMaximum.Operation = ((GUILibraryInterfaces.Common.PropertyModel.OperationValue)(0));
+            this.spinEditExt.PSMaximum.Operation = GUILibraryInterfaces.Common.PropertyModel.OperationValue.SetValue;
             this.spinEditExt.PSMinimum.AttributeName = "";
             this.spinEditExt.PSMinimum.AttributeType = "";
-            this.spinEditExt.PSMinimum.Operation = ((GUILibraryInterfaces.Common.PropertyModel.OperationValue)(0));
+            this.spinEditExt.PSMinimum.Operation = GUILibraryInterfaces.Common.PropertyModel.OperationValue.SetValue;
             this.spinEditExt.Size = new System.Drawing.Size(18, 20);
             this.spinEditExt.TabIndex = 5;
             this.spinEditExt.Validated += new System.EventHandler(this.spinEditExt_Validated);
