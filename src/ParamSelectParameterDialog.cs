@@ -120,8 +120,7 @@ namespace ATV31OperatePanel
             // differ.
             if (provider == null)
             {
-                string modelPath = string.Empty;
-                modelPath = "ATV31#DEV#" + driveName + "#DeviceModule.CD.ParameterModel";
+                string modelPath = "ATV31#DEV#" + driveName + "#DeviceModule.CD.ParameterModel";
                 provider = kernel.ElementsProvider.GetElement<ParametersManagerBrick>(modelPath);
             }
             if (provider != null)
@@ -209,21 +208,21 @@ namespace ATV31OperatePanel
                 }
                 if (provider != null)
                 {
-                    List<IParameter> ints = provider.GetModel(deviceModelName).GetGroup(MonitoringGroup).GetParameters() as List<IParameter>;
-                    List<IParameter> persisted_ints = provider.GetModel(deviceModelName).GetGroup(Persisted_Moitoring_Param).GetParameters() as List<IParameter>;
+                    List<IParameter> monitoringGroupParams = provider.GetModel(deviceModelName).GetGroup(MonitoringGroup).GetParameters() as List<IParameter>;
+                    List<IParameter> persistedParams = provider.GetModel(deviceModelName).GetGroup(Persisted_Moitoring_Param).GetParameters() as List<IParameter>;
                    
 
-                    foreach (IParameter parameter in ints)
+                    foreach (IParameter parameter in monitoringGroupParams)
                     {
-                        if (persisted_ints.Contains(parameter))
+                        if (persistedParams.Contains(parameter))
                         {
                             existingMonitoringParamList.Add(parameter);
                         }
                     }
-                    List<IParameter> spdInt = provider.GetModel(deviceModelName).GetGroup(SPDGroup).GetParameters() as List<IParameter>;
-                    foreach (IParameter parameter in spdInt)
+                    List<IParameter> spdGroupParams = provider.GetModel(deviceModelName).GetGroup(SPDGroup).GetParameters() as List<IParameter>;
+                    foreach (IParameter parameter in spdGroupParams)
                     {
-                        if (persisted_ints.Contains(parameter))
+                        if (persistedParams.Contains(parameter))
                         {
                             existingMonitoringParamList.Add(parameter);
                         }
